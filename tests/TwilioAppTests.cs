@@ -1,0 +1,40 @@
+using System.Linq;
+using SMS.Hook.Imp.Interface;
+using SMS.Hook.Imp.Models;
+using SMS.Hook.Imp.Modules;
+using Xunit;
+
+public class TwilioAppTests
+{
+    readonly ISMSModule module = new TwilioApp();
+
+    StatusDto Send(ConfigurationListDto config, params string[] values)
+    {
+        for (int i = 0; i < values.Length; i++)
+            config.Config[i].Value = values[i];
+        return module.SendSMS(new SMSDeliveryDto { MobileNumber = "+15550002222", MessageText = "Hello" }, config);
+    }
+
+    [Fact]
+    public void GetConfigListsTheThreeSettings()
+    {
+        var config = module.GetConfig().Config;
+        Assert.Equal(new[] { "account_sid", "auth_token", "sender_number" }, config.Select(c => c.Id));
+        Assert.All(config, c => Assert.True(c.IsRequired));
+        Assert.Equal(new[] { false, true, false }, config.Select(c => c.IsSecure));
+    }
+
+    [Fact]
+    public void SendSMSRefusesIncompleteSettings()
+    {
+        var config = module.GetConfig();
+        config.Config.RemoveAt(2);
+        var status = Send(config, "ACtest", "secret");
+        Assert.False(status.IsSuccess);
+        Assert.Equal("SMS configurations are not valid.", status.ErrorDetails);
+
+        status = Send(module.GetConfig(), "ACtest", " ", "+15550001111");
+        Assert.False(status.IsSuccess);
+        Assert.Equal(TwilioApp.Messages.NoConfiguration, status.ErrorDetails);
+    }
+}
