@@ -37,4 +37,21 @@ public class TwilioAppTests
         Assert.False(status.IsSuccess);
         Assert.Equal(TwilioApp.Messages.NoConfiguration, status.ErrorDetails);
     }
+
+    [Fact]
+    public void SendSMSSendsThroughTheStandIn()
+    {
+        var status = Send(module.GetConfig(), "ACtest", "secret", "+15550001111");
+        Assert.True(status.IsSuccess);
+        Assert.Equal("SMS sent successfully", status.ErrorDetails);
+    }
+
+    [Fact]
+    public void SendSMSReportsARefusedAuthToken()
+    {
+        var status = Send(module.GetConfig(), "ACtest", "wrong", "+15550001111");
+        Assert.False(status.IsSuccess);
+        Assert.StartsWith(TwilioApp.Messages.SMSFailed, status.ErrorDetails);
+        Assert.Contains("Authenticate", status.ErrorDetails);
+    }
 }
