@@ -42,11 +42,14 @@ void Serve(Stream stream)
     string[] start = reader.ReadLine()!.Split(' ');
     var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
     for (string? line; (line = reader.ReadLine()) is { Length: > 0 };)
-        headers[line[..line.IndexOf(':')]] = line[(line.IndexOf(':') + 1)..].Trim();
+    {
+        string[] header = line.Split(':', 2);
+        headers[header[0]] = header[1].Trim();
+    }
     var body = new char[int.Parse(headers.GetValueOrDefault("Content-Length", "0"))];
     reader.ReadBlock(body);
     var form = HttpUtility.ParseQueryString(new string(body));
-    var path = Regex.Match(start[1], "^/2010-04-01/Accounts/([^/]+)/Messages.json$");
+    var path = Regex.Match(start[1], @"^/2010-04-01/Accounts/([^/]+)/Messages\.json$");
     string to = form["To"] ?? "", from = form["From"] ?? "";
     string? bad = new[] { to, from }.FirstOrDefault(number => !Regex.IsMatch(number, @"^\+\d+$"));
     if (start[0] != "POST" || !path.Success)
