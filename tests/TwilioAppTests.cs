@@ -2,6 +2,7 @@ using System.Linq;
 using SMS.Hook.Imp.Interface;
 using SMS.Hook.Imp.Models;
 using SMS.Hook.Imp.Modules;
+using Twilio;
 using Xunit;
 
 public class TwilioAppTests
@@ -44,6 +45,11 @@ public class TwilioAppTests
         var status = Send(module.GetConfig(), "ACtest", "secret", "+15550001111");
         Assert.True(status.IsSuccess);
         Assert.Equal("SMS sent successfully", status.ErrorDetails);
+
+        // a send leaves the process-wide client, and so other sends' accounts, as they were
+        TwilioClient.Init("ACother", "other");
+        Assert.True(Send(module.GetConfig(), "ACtest", "secret", "+15550001111").IsSuccess);
+        Assert.Equal("ACother", TwilioClient.GetRestClient().AccountSid);
     }
 
     [Fact]

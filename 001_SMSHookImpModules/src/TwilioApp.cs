@@ -3,6 +3,7 @@ using SMS.Hook.Imp.Models;
 using System;
 using System.Linq;
 using Twilio;
+using Twilio.Clients;
 using Twilio.Rest.Api.V2010.Account;
 using Twilio.Types;
 
@@ -57,13 +58,13 @@ namespace SMS.Hook.Imp.Modules
                     return status;
                 }
 
-                // Init sets process-wide Twilio credentials, so concurrent sends with different
-                // accounts can interfere.
-                TwilioClient.Init(accountSID, authToken);
+                // A client of its own per send, so concurrent sends with different accounts don't
+                // interfere through process-wide Twilio credentials.
                 var message = MessageResource.Create(
                             to: new PhoneNumber(sMSDeliveryDto.MobileNumber),
                             from: new PhoneNumber(fromNo),
-                            body: sMSDeliveryDto.MessageText);
+                            body: sMSDeliveryDto.MessageText,
+                            client: new TwilioRestClient(accountSID, authToken));
 
                 Console.WriteLine("Message Sid =>" + message.Sid);
                 Console.WriteLine("Message Status =>" + message.Status);
