@@ -42,13 +42,11 @@ public class TwilioAppTests
     [Fact]
     public void SendSMSSendsThroughTheStandIn()
     {
+        TwilioClient.Init("ACother", "other");
         var status = Send(module.GetConfig(), "ACtest", "secret", "+15550001111");
         Assert.True(status.IsSuccess);
         Assert.Equal("SMS sent successfully", status.ErrorDetails);
-
-        // a send leaves the process-wide client, and so other sends' accounts, as they were
-        TwilioClient.Init("ACother", "other");
-        Assert.True(Send(module.GetConfig(), "ACtest", "secret", "+15550001111").IsSuccess);
+        // the send leaves the process-wide client, and so other sends' accounts, as they were
         Assert.Equal("ACother", TwilioClient.GetRestClient().AccountSid);
     }
 
