@@ -46,7 +46,7 @@ namespace SMS.Hook.Imp.Modules
                     fromNo = config.Config.First(x => x.Id.Equals("sender_number")).Value;
                     // Fails if any of sender number, account SID or auth token is null, empty or
                     // whitespace.
-                    if (!(!string.IsNullOrWhiteSpace(fromNo) && !string.IsNullOrWhiteSpace(accountSID)) || string.IsNullOrWhiteSpace(authToken))
+                    if (string.IsNullOrWhiteSpace(fromNo) || string.IsNullOrWhiteSpace(accountSID) || string.IsNullOrWhiteSpace(authToken))
                     {
                         status.ErrorDetails = Messages.NoConfiguration;
                         return status;
