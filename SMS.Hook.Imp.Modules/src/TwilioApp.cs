@@ -2,7 +2,6 @@ using SMS.Hook.Imp.Interface;
 using SMS.Hook.Imp.Models;
 using System;
 using System.Linq;
-using Twilio;
 using Twilio.Clients;
 using Twilio.Rest.Api.V2010.Account;
 using Twilio.Types;
